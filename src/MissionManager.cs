@@ -1,0 +1,116 @@
+using UnityEngine;
+
+public class MissionManager : MonoBehaviour {
+	[SerializeField] private GameManager gameManager;
+	[SerializeField] private DialogSystem dialogSystem;
+	[SerializeField] private UILabel missionValue;
+	[SerializeField] private GameObject bonusLastMission;
+
+	private JSONObject missionData;
+	[HideInInspector] public int missionId;
+	[HideInInspector] public int missionReward;
+	[HideInInspector] public int currentValue;
+	private int value;
+	[HideInInspector] public bool missionComplete;
+	
+	private bool startMission1 = false;
+	private float checkTimeMission1 = 0;
+
+	// Use this for initialization
+	void Start () {
+		missionComplete = false;	
+		missionValue.gameObject.SetActive(true);
+		missionData = new JSONObject (@"{
+		""1"":{
+			""name"":""Smooth Speed"",			
+			""decription_start"":""Drive in "",
+            ""decription_end"":"" seconds"",
+			""value_min"":60,
+            ""value_max"":90,
+			""reward"":800,
+		},
+        ""2"":{
+			""name"":""King of Speed"",			
+			""decription_start"":""Drive with the maximum speed in "",
+            ""decription_end"":"" seconds"",
+			""value_min"":30,
+            ""value_max"":45,
+			""reward"":1000,
+		},
+		""3"":{
+			""name"":""I'm The Fastest"",			
+			""decription_start"":""Cross "",
+            ""decription_end"":"" cars running on the road"",
+			""value_min"":20,
+            ""value_max"":40,
+			""reward"":1200,
+		},
+        ""4"":{
+			""name"":""The escape"",			
+			""decription_start"":""Escape successfully from the police "",
+            ""decription_end"":"" times"",
+			""value_min"":2,
+            ""value_max"":4,
+			""reward"":2000,
+		},
+        ""5"":{
+			""name"":""Long Journey"",
+			""decription_start"":""Complete "",
+            ""decription_end"":"" km"",
+            ""value_min"":4,
+			""value_max"":10,
+			""reward"":1000,
+		},
+        ""6"":{
+			""name"":""Smooth Speed"",			
+			""decription_start"":""Drive without collision in "",
+            ""decription_end"":"" seconds"",
+			""value_min"":30,
+            ""value_max"":40,
+			""reward"":1500,
+		},
+	}",false);
+		missionId = Random.Range(0, missionData.list.Count);
+		
+		string decriptionStart = missionData[missionId]["decription_start"].str;
+		string decriptionEnd = missionData[missionId]["decription_end"].str;
+		int valueMin = (int)missionData[missionId]["value_min"].n;
+		int valueMax = (int)missionData[missionId]["value_max"].n;
+		value = Random.Range(valueMin, valueMax);
+		string missionDescription = decriptionStart + value.ToString() + decriptionEnd;
+		missionReward = (int)missionData[missionId]["reward"].n;
+		
+		dialogSystem.SetupMission(missionDescription, missionReward);
+		if (PlayerPrefsEncryption.GetInt("000000x81", 5) == 1) {
+			bonusLastMission.SetActive(true);
+			missionReward += 5000;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (!startMission1 && gameManager.gameState == GameState.PLAY) {
+			startMission1 = true;
+			checkTimeMission1 = Time.time;
+		}
+		
+		if (missionId == 0 || missionId == 5) {
+			CheckMission1();
+		}
+		CheckDoMission();
+	}
+	
+	void CheckDoMission () {
+        missionValue.text = "! " + currentValue.ToString();
+		if (value <= currentValue) {
+			missionComplete = true;
+		}
+	}
+	
+	void CheckMission1 () {
+		if (Time.time - checkTimeMission1 >= 1 && gameManager.gameState == GameState.PLAY) {
+			checkTimeMission1 = Time.time;
+			currentValue += 1;
+		}
+	}
+}
