@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour {
 				stopBtn.SetActive (true);
 			}
 			if (gameMode == 4) {
-				StartCoroutine (police.ShowLevelTitle (.5f, 1));
+				Timing.RunCoroutine (police.ShowLevelTitle (.5f, 1));
 			}
 		} else {
 			PlayerPrefsEncryption.SetInt ("000000x12", 1);
