@@ -30,14 +30,17 @@ public static class Game {
 		return go;
 	}
 
-	// Press, release and click, as NGUI delivers a touch; false when the button refuses it.
+	// Press, release and click in a frame of their own, as NGUI delivers a touch; false when the
+	// button refuses it.
 	public static bool Tap (string name) {
+		Host.Step(FrameTime);
 		bool taken = UICamera.Tap(Target(name));
 		Host.Step(FrameTime);
 		return taken;
 	}
 
 	public static bool Hold (string name, bool pressed) {
+		Host.Step(FrameTime);
 		bool taken = UICamera.Press(Target(name), pressed);
 		Host.Step(FrameTime);
 		return taken;
@@ -85,6 +88,9 @@ public static class Game {
 		if (player != null) {
 			CarControl car = player.GetComponent<CarControl>();
 			s.AppendLine("  player at " + player.transform.position + " speed " + car.speed.ToString("F1", CultureInfo.InvariantCulture) + " hp " + car.hp + " score " + car.score);
+			GameObject police = GameObject.Find("Police");
+			int ahead = Host.Objects.Count(o => o.CompareTag("Enemy") && o.activeInHierarchy && !o.GetComponent<CarEnemyControl>().isStop);
+			s.AppendLine("  police at " + (police == null ? "-" : police.transform.position.ToString()) + ", traffic on the road " + ahead);
 		}
 		return s.ToString();
 	}

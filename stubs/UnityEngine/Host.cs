@@ -263,6 +263,7 @@ namespace UnityEngine {
 			Timing.KillAll();
 			Time.time = 0;
 			Time.timeScale = 1;
+			Input.acceleration = Vector3.zero;
 			PlayerPrefs.values.Clear();
 		}
 
