@@ -138,7 +138,11 @@ public static class Game {
 		Start();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			Console.Write(Game.Run(line));
+			try {
+				Console.Write(Game.Run(line));
+			} catch (ArgumentException e) {
+				Console.WriteLine(e.Message);
+			}
 		}
 	}
 }

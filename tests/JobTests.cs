@@ -140,6 +140,7 @@ public class JobTests {
 		Play.Spawn(0f, 6f);
 		Game.Wait(1f);
 		Assert.Equal(80, car.hp);
+		Assert.True(Play.Get<AudioSource>("CollisionSound").isPlaying);
 		car.hp = 20;
 		Play.Spawn(0f, 6f);
 		Game.Wait(1f);
@@ -214,7 +215,9 @@ public class JobTests {
 	[Fact]
 	public void PoliceLevelsEscapeThenContinueAgainstAStrongerPolice () {
 		Play.Road("MODE4", false, true);
-		Game.Wait(2.6f);
+		Game.Wait(1f);
+		Assert.False(Play.Shown("LevelTitle"));
+		Game.Wait(1.6f);
 		Assert.Equal("LEVEL 1", Play.Text("LevelTitle"));
 		Escape();
 		Assert.Equal(1, Play.Car.escapeNum);
@@ -302,6 +305,7 @@ public class JobTests {
 		Assert.False(Play.Shown("UnlockText"));
 		Game.Tap("NEXT");
 		Assert.Equal("picture_road_3", Play.Get<UISprite>("RoadPicture").spriteName);
+		Assert.Equal("5", Play.Text("Number"));
 		Game.Tap("BACK");
 		Assert.True(Play.Shown("SelectMap"));
 	}
