@@ -119,9 +119,7 @@ namespace UnityEngine {
 		}
 
 		internal static GameObject Clone(GameObject source) {
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = Build(() => CloneTree(source, null, map));
-			return copy;
+			return Build(() => CloneTree(source, null, new Dictionary<Object, Object>()));
 		}
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map) {
