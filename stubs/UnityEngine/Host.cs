@@ -14,7 +14,7 @@ namespace UnityEngine {
 		static readonly List<BoxCollider> colliders = new List<BoxCollider>();
 		static readonly List<(MonoBehaviour owner, IEnumerator it)> routines = new List<(MonoBehaviour, IEnumerator)>();
 		static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
-		static readonly HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
+		static List<(BoxCollider, BoxCollider)> touching = new List<(BoxCollider, BoxCollider)>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static int building;
 		static List<GameObject> built = new List<GameObject>();
@@ -329,7 +329,7 @@ namespace UnityEngine {
 		// Box contacts: rotation is ignored, colliders under one root never touch.
 		static void Contacts() {
 			List<BoxCollider> live = colliders.Where(c => !c.destroyed && c.enabledValue && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy).ToList();
-			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
+			List<(BoxCollider, BoxCollider)> now = new List<(BoxCollider, BoxCollider)>();
 			Vector3[] lo = new Vector3[live.Count];
 			Vector3[] hi = new Vector3[live.Count];
 			Transform[] roots = new Transform[live.Count];
@@ -346,15 +346,18 @@ namespace UnityEngine {
 					}
 				}
 			}
+			// Pairs keep the colliders' order, so the messages go out in the same order every run.
 			HashSet<BoxCollider> alive = new HashSet<BoxCollider>(live);
+			HashSet<(BoxCollider, BoxCollider)> was = new HashSet<(BoxCollider, BoxCollider)>(touching);
+			HashSet<(BoxCollider, BoxCollider)> still = new HashSet<(BoxCollider, BoxCollider)>(now);
 			foreach ((BoxCollider a, BoxCollider b) in touching) {
-				if (!now.Contains((a, b)) && !now.Contains((b, a)) && alive.Contains(a) && alive.Contains(b) && (a.isTrigger || b.isTrigger)) {
+				if (!still.Contains((a, b)) && alive.Contains(a) && alive.Contains(b) && (a.isTrigger || b.isTrigger)) {
 					Tell(a, "OnTriggerExit", b);
 					Tell(b, "OnTriggerExit", a);
 				}
 			}
 			foreach ((BoxCollider a, BoxCollider b) in now) {
-				if (touching.Contains((a, b)) || touching.Contains((b, a))) {
+				if (was.Contains((a, b))) {
 					continue;
 				}
 				if (a.isTrigger || b.isTrigger) {
@@ -366,8 +369,7 @@ namespace UnityEngine {
 					Tell(b, "OnCollisionEnter", new Collision(a, point));
 				}
 			}
-			touching.Clear();
-			touching.UnionWith(now);
+			touching = now;
 		}
 
 		static void Tell(Collider c, string message, object arg) {
