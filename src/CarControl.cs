@@ -53,6 +53,7 @@ public class CarControl : MonoBehaviour {
 	private float scoreDistance;
 	private float maxSpeedTime;
 	private int crossCarNum;
+	private int speedUpNum;
 	private int bonus;
 	private int gameMode = 1;
 	private SoundManager soundManager;
@@ -112,7 +113,7 @@ public class CarControl : MonoBehaviour {
 		if (isBrakePress) {
 			if (Time.time - stepTime >= brake) {
 				stepTime = Time.time;
-				speed = Mathf.Max(speed - 1, minSpeed);
+				speed = Mathf.Max(Mathf.Min(speed, minSpeed), speed - 1);
 			}
 		} else if (isGasPress || isSpeedUp) {
 			if (Time.time - stepTime >= (isSpeedUp ? power / 2 : power)) {
@@ -202,7 +203,7 @@ public class CarControl : MonoBehaviour {
 		} else {
 			return;
 		}
-		speed = Mathf.Max(minSpeed, speed - crashDamage);
+		speed = Mathf.Max(Mathf.Min(speed, minSpeed), speed - crashDamage);
 		soundManager.CollisionSoundPlay();
 		if (gameMode == 3 && missionManager.missionId == 5) {
 			missionManager.currentValue = 0;
@@ -216,12 +217,14 @@ public class CarControl : MonoBehaviour {
 
 	public void SetCrossCarSpeedUp (float time) {
 		isCrossCarSpeedUp = true;
+		speedUpNum++;
 		Timing.RunCoroutine(WaitCrossCarSpeedUp(time));
 	}
 
 	IEnumerator<float> WaitCrossCarSpeedUp (float time) {
 		yield return Timing.WaitForSeconds(time);
-		isCrossCarSpeedUp = false;
+		speedUpNum--;
+		isCrossCarSpeedUp = speedUpNum > 0;
 	}
 
 	/// <summary>

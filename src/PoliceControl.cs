@@ -411,12 +411,14 @@ public class PoliceControl : MonoBehaviour {
 		yield return Timing.WaitForSeconds(30f);
 		if (gameMode == 4 && lv < 5 && gameMode == 4) {
 			lv++;
+			Timing.RunCoroutine(ShowLevelTitle(.5f, lv));
 		}
 		SetLevel(lv);
 		
 		isRun = true;
 		speed = playerControl.speed;				
 		transform.position = new Vector3(1.1f, 0, player.transform.position.z - 100);
+		isMoveAFCollision = false;
 		isWaitPlayer = false;
 	}
 	

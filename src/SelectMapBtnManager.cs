@@ -65,14 +65,12 @@ public class SelectMapBtnManager : MonoBehaviour
 			
 		case SelectMapBtn.MAP2:
 			CheckMapSelected(2);
-			// Thresholds drop as the map number rises: map 2 needs 7 cars, map 3 needs 5 and map 4
-			// needs 3, and the bonus falls the same way from 300 to 100.
-			if(selectCarManager.CountCar() < 7)
+			if(selectCarManager.CountCar() < 3)
 			{
 				// Disabling next keeps the player from moving on with a locked map highlighted.
 				nextButton.isEnabled = false;
 				unlockText.gameObject.SetActive(true);
-				unlockText.text = "Need 7 cars to unlock";
+				unlockText.text = "Need 3 cars to unlock";
 			}
 			else
 			{
@@ -81,7 +79,7 @@ public class SelectMapBtnManager : MonoBehaviour
 				PlayerPrefsEncryption.SetInt("000000x30",2);
 			}
 			bonusText.gameObject.SetActive(true);
-			bonusText.text = "Escape bonus 300";
+			bonusText.text = "Escape bonus 100";
 			
 			break;
 			
@@ -106,11 +104,11 @@ public class SelectMapBtnManager : MonoBehaviour
 			
 		case SelectMapBtn.MAP4:
 			CheckMapSelected(4);
-			if(selectCarManager.CountCar() < 3)
+			if(selectCarManager.CountCar() < 7)
 			{
 				nextButton.isEnabled = false;
 				unlockText.gameObject.SetActive(true);
-				unlockText.text = "Need 3 cars to unlock";
+				unlockText.text = "Need 7 cars to unlock";
 			}
 			else
 			{
@@ -119,7 +117,7 @@ public class SelectMapBtnManager : MonoBehaviour
 				PlayerPrefsEncryption.SetInt("000000x30",4);
 			}
 			bonusText.gameObject.SetActive(true);
-			bonusText.text = "Escape bonus 100";
+			bonusText.text = "Escape bonus 300";
 			
 			break;
 			

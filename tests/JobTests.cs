@@ -36,9 +36,26 @@ public class JobTests {
 	public void DriveWithGasBrakeAndTilt () {
 		Play.Road();
 		CarControl car = Play.Car;
+		float slow = car.speed;
+		Game.Hold("BRAKE", true);
+		Game.Wait(0.5f);
+		Assert.InRange(car.speed, 0f, slow + 1f);
+		Play.Spawn(0f, 0.5f);
+		Game.Wait(0.1f);
+		Assert.Equal(80, car.hp);
+		Assert.InRange(car.speed, 0f, slow + 1f);
+		Game.Hold("BRAKE", false);
 		Game.Hold("GAS", true);
 		Game.Wait(11f);
 		Assert.Equal(100f, car.speed);
+		car.SetCrossCarSpeedUp(3f);
+		Game.Wait(2f);
+		car.SetCrossCarSpeedUp(3f);
+		Game.Wait(2f);
+		Assert.True(car.isCrossCarSpeedUp);
+		Game.Wait(1.1f);
+		Assert.False(car.isCrossCarSpeedUp);
+		Game.Wait(1.5f);
 		Game.Hold("GAS", false);
 		Game.Hold("BRAKE", true);
 		Game.Wait(0.5f);
@@ -227,6 +244,7 @@ public class JobTests {
 		Assert.Equal(GameState.PLAY, Play.Manager.gameState);
 		Assert.False(Play.Shown("Dialog"));
 		Game.Wait(30f);
+		Assert.Equal("LEVEL 2", Play.Text("LevelTitle"));
 		Assert.Equal(2, Play.Police.lv);
 		Assert.Equal(75, Play.Police.hp);
 		Assert.Equal(20, Play.Police.damage);
