@@ -81,6 +81,13 @@ public static class Game {
 				s.AppendLine("  button " + go.name + (button.isEnabled ? "" : " (off)"));
 			}
 		}
+		if (Camera.main != null) {
+			Transform cam = Camera.main.transform;
+			s.AppendLine("  camera at " + cam.position + " tilt " + cam.rotation.eulerAngles.x.ToString("F0", CultureInfo.InvariantCulture));
+		}
+		foreach (AudioSource a in Host.Objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null)) {
+			s.AppendLine("  sound " + a.gameObject.name + (a.isPlaying ? " playing" : "") + (!a.enabled || a.volume == 0 ? " (muted)" : ""));
+		}
 		foreach (string text in GUI.labels) {
 			s.AppendLine("  loading overlay: " + text);
 		}

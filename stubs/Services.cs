@@ -1,6 +1,7 @@
 // Stand-ins for the ad and analytics services and the prefs wrapper, which are not rebuilt: the ad
-// manager keeps what is shown and has no video loaded unless a test says so; analytics logs each
-// event; PlayerPrefsEncryption stores through PlayerPrefs and writes no cipher.
+// manager keeps what is shown and has one rewarded video loaded when the program starts, which
+// showing uses up; analytics logs each event; PlayerPrefsEncryption stores through PlayerPrefs and
+// writes no cipher.
 using UnityEngine;
 
 public class AdManager : MonoBehaviour {
@@ -8,7 +9,7 @@ public class AdManager : MonoBehaviour {
 	public bool bannerShown;
 	public string stickeez;
 	public int interstitialsShown;
-	public bool videoLoaded;
+	public bool videoLoaded = true;
 
 	public void ShowBanner(bool top) { bannerShown = !remove_ads; }
 	public void HideBanner() { bannerShown = false; }

@@ -73,6 +73,7 @@ public class JobTests {
 	public void CameraFollowsPullsBackAndKeepsTheChangedView () {
 		Play.Road();
 		FollowCamera cam = Play.Get<FollowCamera>("Main Camera");
+		Assert.Equal(32f, cam.transform.rotation.eulerAngles.x, 1);
 		Game.Hold("GAS", true);
 		Game.Wait(1f);
 		Assert.True(cam.distance > 4f);
@@ -114,6 +115,9 @@ public class JobTests {
 			moneyCar = Play.Shown("AlertMoneyCar") && Play.Traffic.listCarInRoad.Any(c => c.name == "CarEnemy5 Tien");
 		}
 		Assert.True(moneyCar);
+		GameObject alert = GameObject.Find("AlertMoneyCar");
+		Assert.Equal(Play.Traffic.listCarInRoad.First(c => c.name == "CarEnemy5 Tien").transform.position.x, alert.transform.position.x);
+		Assert.True(alert.transform.position.z > Play.Car.transform.position.z);
 		Assert.Contains(first, Play.Traffic.listCarOutRoad);
 		Assert.True(first.GetComponent<CarEnemyControl>().isStop);
 	}
@@ -332,17 +336,19 @@ public class JobTests {
 	public void ModeSelectSavesTheModeAndLoadsTheRoad () {
 		Play.Start();
 		PlayerPrefs.SetInt("000000x81", 0);
-		GameObject.Find("AdManager").GetComponent<AdManager>().videoLoaded = true;
 		Game.Tap("NEXT");
 		Assert.False(Play.Get<UIButton>("MODE3").isEnabled);
 		Assert.False(Play.Shown("Number"));
 		Game.Tap("MODE5");
 		Assert.True(Play.Shown("DialogVideo"));
-		Assert.Equal("SelectCar", Application.loadedLevelName);
 		Game.Tap("CANCEL");
 		Assert.False(Play.Shown("DialogVideo"));
-		Game.Tap("MODE2");
-		Assert.Equal(2, PlayerPrefs.GetInt("000000x50"));
+		Game.Tap("MODE5");
+		Game.Tap("SHOW_VIDEO");
+		Assert.False(Play.Shown("DialogVideo"));
+		Assert.Equal("SelectCar", Application.loadedLevelName);
+		Game.Tap("MODE5");
+		Assert.Equal(5, PlayerPrefs.GetInt("000000x50"));
 		Assert.Equal("Road", Application.loadedLevelName);
 	}
 
@@ -373,6 +379,7 @@ public class JobTests {
 	[Fact]
 	public void SoundPlaysEffectsAndMutesEngineAndSirenWhenOff () {
 		Play.Start();
+		Assert.True(Play.Get<AudioSource>("BGM").isPlaying);
 		Game.Tap("MAP1");
 		Assert.True(Play.Get<AudioSource>("ButtonSound").isPlaying);
 		PlayerPrefs.SetInt("000000x11", 0);
@@ -381,6 +388,7 @@ public class JobTests {
 		Assert.False(Play.Get<AudioSource>("ButtonSound").isPlaying);
 		Game.Tap("MODE1");
 		Game.Wait(0.1f);
+		Assert.False(Play.Get<AudioSource>("BGM").isPlaying);
 		Assert.Equal(0f, Play.Get<AudioSource>("Player").volume);
 		Assert.False(Play.Get<AudioSource>("Police").enabled);
 		Assert.True(Play.Get<AudioSource>("GameplayBGM").isPlaying);
