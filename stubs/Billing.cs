@@ -30,7 +30,6 @@ public static class GoogleIABManager {
 	internal static void PurchaseSucceeded(GooglePurchase p) { purchaseSucceededEvent?.Invoke(p); }
 	internal static void PurchaseFailed(string error, int response) { purchaseFailedEvent?.Invoke(error, response); }
 	internal static void ConsumeSucceeded(GooglePurchase p) { consumePurchaseSucceededEvent?.Invoke(p); }
-	internal static void ConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
 }
 
 public static class GoogleIAB {
@@ -58,10 +57,7 @@ public static class GoogleIAB {
 	}
 
 	public static void consumeProduct(string sku) {
-		if (!owned.Remove(sku)) {
-			GoogleIABManager.ConsumeFailed("not owned");
-			return;
-		}
+		owned.Remove(sku);
 		GoogleIABManager.ConsumeSucceeded(new GooglePurchase { productId = sku });
 	}
 }

@@ -5,11 +5,11 @@ using System.Text.Json;
 
 public class JSONObject {
 	public List<JSONObject> list = new List<JSONObject>();
-	public List<string> keys = new List<string>();
+	List<string> keys = new List<string>();
 	public string str;
 	public float n;
 
-	public JSONObject(string json, bool strict = false) {
+	public JSONObject(string json, bool strict) {
 		using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true })) {
 			Read(doc.RootElement);
 		}

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
-	public Color color = Color.white;
-	public float alpha = 1f;
+	public Color color;
 }
 
 public class UILabel : UIWidget {
@@ -33,7 +32,7 @@ public class UIButton : MonoBehaviour {
 
 public abstract class UITweener : MonoBehaviour {
 	public float duration = 1f;
-	public float tweenFactor;
+	float tweenFactor;
 	int direction = 1;
 
 	void Update() {
@@ -58,40 +57,17 @@ public abstract class UITweener : MonoBehaviour {
 		Sample(tweenFactor);
 	}
 
-	protected abstract void Sample(float factor);
+	protected virtual void Sample(float factor) {
+	}
 }
 
 public class TweenAlpha : UITweener {
-	public float from = 1f;
-	public float to = 1f;
-
-	protected override void Sample(float factor) {
-		UIWidget w = GetComponent<UIWidget>();
-		if (w != null) {
-			w.alpha = Mathf.Lerp(from, to, factor);
-		}
-	}
 }
 
 public class TweenColor : UITweener {
-	public Color from = Color.white;
-	public Color to = Color.white;
-
-	protected override void Sample(float factor) {
-		UIWidget w = GetComponent<UIWidget>();
-		if (w != null) {
-			w.color = Color.Lerp(from, to, factor);
-		}
-	}
 }
 
 public class TweenScale : UITweener {
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
-
-	protected override void Sample(float factor) {
-		transform.localScale = Vector3.Lerp(from, to, factor);
-	}
 }
 
 public class TweenPosition : UITweener {
@@ -104,12 +80,6 @@ public class TweenPosition : UITweener {
 }
 
 public class TweenRotation : UITweener {
-	public Vector3 from;
-	public Vector3 to;
-
-	protected override void Sample(float factor) {
-		transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, factor));
-	}
 }
 
 // A touch goes to the touched object: OnPress and OnClick, none to a hidden or disabled button.

@@ -1,22 +1,19 @@
 // Stand-ins for the ad and analytics services and the prefs wrapper, which are not rebuilt: the ad
-// manager keeps what is shown and has one rewarded video loaded when the program starts, which
-// showing uses up; analytics logs each event; PlayerPrefsEncryption stores through PlayerPrefs and
-// writes no cipher.
+// manager shows nothing and has one rewarded video loaded when the program starts, which showing
+// uses up; analytics logs each event; PlayerPrefsEncryption stores through PlayerPrefs and writes no
+// cipher.
 using UnityEngine;
 
 public class AdManager : MonoBehaviour {
 	public bool remove_ads;
-	public bool bannerShown;
-	public string stickeez;
-	public int interstitialsShown;
-	public bool videoLoaded = true;
+	bool videoLoaded = true;
 
-	public void ShowBanner(bool top) { bannerShown = !remove_ads; }
-	public void HideBanner() { bannerShown = false; }
-	public void ShowStickeez(string position) { stickeez = remove_ads ? null : position; }
-	public void HideStickeez() { stickeez = null; }
+	public void ShowBanner(bool top) { }
+	public void HideBanner() { }
+	public void ShowStickeez(string position) { }
+	public void HideStickeez() { }
 	public void RequestInterstitial() { }
-	public void ShowInterstitial() { interstitialsShown++; }
+	public void ShowInterstitial() { }
 	public bool RewardBaseVideoIsLoaded() { return videoLoaded; }
 	public void ShowRewardBasedVideoAd() { videoLoaded = false; }
 }

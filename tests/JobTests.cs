@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One short test a job of JOBS.md, through the scenes the example host builds.
+// One short test a job of ../shared/JOBS.md, through the scenes the example host builds.
 public class JobTests {
 
 	[Fact]
@@ -217,10 +217,11 @@ public class JobTests {
 	[Fact]
 	public void MissionModeShowsTheMissionAndItsResult () {
 		Play.ToRoad("MODE3");
-		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(GameState.INTRO, Play.Manager.gameState);
-		Assert.StartsWith("REWARD ", Play.Text("MissionReward"));
-		Assert.NotEqual("", Play.Text("MissionDescription"));
+		MissionManager mm = Play.Get<MissionManager>("MissionManager");
+		JSONObject mission = Play.Field<JSONObject>(mm, "missionData")[mm.missionId];
+		Assert.Equal("REWARD " + mission["reward"].n, Play.Text("MissionReward"));
+		Assert.StartsWith(mission["decription_start"].str, Play.Text("MissionDescription"));
+		Assert.EndsWith(mission["decription_end"].str, Play.Text("MissionDescription"));
 		Game.Tap("START_MISSION");
 		Assert.Equal(1f, Time.timeScale);
 		Game.Wait(6f);
@@ -367,13 +368,16 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void UnpaidPurchaseHidesTheWaitAndGrantsNothing () {
+	public void PurchaseGrantsNothingUnpaidAndTheProductOncePaid () {
 		Play.Start();
-		GoogleIAB.answerPaid = false;
 		Game.Tap("Buy50kBtn");
 		Assert.False(Play.Shown("Purchase_Watting_Bg"));
 		Assert.Equal(0, PlayerPrefs.GetInt("000000x20"));
 		Assert.Equal("0", Play.Text("TotalMoney"));
+		GoogleIAB.answerPaid = true;
+		Game.Tap("Buy50kBtn");
+		Assert.Equal(50000, PlayerPrefs.GetInt("000000x20"));
+		Assert.Equal("50000", Play.Text("TotalMoney"));
 	}
 
 	[Fact]

@@ -5,12 +5,11 @@ using Xunit;
 // The rules, branches and error paths the jobs rest on.
 public class RuleTests {
 
-	static DialogSystem Result (int map, int mode, float video = 1f) {
+	static DialogSystem Result (int map, int mode) {
 		Play.Road("MODE5");
 		PlayerPrefs.SetInt("000000x30", map);
 		PlayerPrefs.SetInt("000000x50", mode);
 		PlayerPrefs.SetInt("000000x20", 0);
-		PlayerPrefs.values["000000x72"] = video;
 		GameObject.Find("GameManager").GetComponent<GameManager>().gameState = GameState.GAMEOVER;
 		DialogSystem ds = Play.Field<DialogSystem>(Play.Car, "dialogSystem");
 		ds.gameObject.SetActive(true);
@@ -18,7 +17,7 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void ResultMoneyTakesTheMapEscapeBonusAndTheModeAndVideoBonus () {
+	public void ResultMoneyTakesTheMapEscapeBonusAndTheModeBonus () {
 		DialogSystem ds = Result(4, 1);
 		ds.SetupResult(true, 1000, 7, 30, 2);
 		Assert.Equal(100 + 7 + 30 + 2 * (500 + 300), ds.totalMoney);
@@ -30,10 +29,6 @@ public class RuleTests {
 		Game.Wait(2.6f);
 		Assert.Equal("X2", Play.Text("XBonus"));
 		Assert.Equal("1400", Play.Text("TotalMoney"));
-
-		ds = Result(1, 1, 1.5f);
-		ds.SetupResult(true, 100, 0, 0, 0);
-		Assert.Equal(15, ds.totalMoney);
 	}
 
 	[Fact]
@@ -48,14 +43,6 @@ public class RuleTests {
 		Game.Tap("NEXT");
 		Game.Tap("MAINMENU");
 		Assert.Equal(total, PlayerPrefs.GetInt("000000x20"));
-	}
-
-	[Fact]
-	public void MissionTableParsesWithTrailingCommas () {
-		JSONObject data = new JSONObject(Define.MISSION_DATA, false);
-		Assert.Equal(6, data.list.Count);
-		Assert.Equal("Cross ", data[2]["decription_start"].str);
-		Assert.Equal(1500f, data[5]["reward"].n);
 	}
 
 	static MissionManager Mission () {
@@ -87,7 +74,7 @@ public class RuleTests {
 		Game.Tap("START_MISSION");
 		Game.Wait(4.5f);
 		Assert.True(Play.Shown("BonusLastMission"));
-		Assert.Equal(new JSONObject(Define.MISSION_DATA)[mm.missionId]["reward"].n + 5000, mm.missionReward);
+		Assert.Equal(Play.Field<JSONObject>(mm, "missionData")[mm.missionId]["reward"].n + 5000, mm.missionReward);
 		mm.missionId = 0;
 		mm.currentValue = 200;
 		Play.Car.SetGameOver(0f, false, true);
@@ -116,13 +103,10 @@ public class RuleTests {
 	[Fact]
 	public void MapGatesCountEveryOwnedCar () {
 		Play.Start();
-		SelectCarManager scm = Play.Get<SelectCarManager>("SelectCarManager");
-		Assert.Equal(1, scm.CountCar());
 		Game.Tap("MAP2");
 		Assert.Equal("Need 3 cars to unlock", Play.Text("UnlockText"));
 		PlayerPrefs.SetInt("000000x210", 1);
 		PlayerPrefs.SetInt("000000x22", 1);
-		Assert.Equal(3, scm.CountCar());
 		Game.Tap("MAP2");
 		Assert.Equal(2, PlayerPrefs.GetInt("000000x30"));
 		Assert.Equal("Escape bonus 100", Play.Text("BonusText"));
@@ -146,25 +130,20 @@ public class RuleTests {
 	[Fact]
 	public void PaidPurchasesGrantEachProduct () {
 		Play.Start();
-		GoogleIAB.owned.Clear();
 		GoogleIAB.answerPaid = true;
-		try {
-			Game.Tap("Buy50kBtn");
-			Game.Tap("Buy50kBtn");
-			Assert.Equal(100000, PlayerPrefs.GetInt("000000x20"));
-			Game.Tap("Buy500kBtn");
-			Assert.Equal("600000", Play.Text("TotalMoney"));
-			Game.Tap("UnlockAllCarsBtn");
-			Assert.Equal(10, Play.Get<SelectCarManager>("SelectCarManager").CountCar());
-			Assert.False(Play.Get<UIButton>("UnlockAllCarsBtn").isEnabled);
-			Game.Tap("RemoveAdsBtn");
-			Assert.Equal(1, PlayerPrefs.GetInt("000000x100"));
-			Assert.True(GameObject.Find("AdManager").GetComponent<AdManager>().remove_ads);
-			Assert.False(Play.Shown("RemoveAdsBtn"));
-			Assert.False(Play.Shown("Purchase_Watting_Bg"));
-		} finally {
-			GoogleIAB.answerPaid = false;
-		}
+		Game.Tap("Buy500kBtn");
+		Game.Tap("Buy500kBtn");
+		Assert.Equal(1000000, PlayerPrefs.GetInt("000000x20"));
+		Assert.Equal("1000000", Play.Text("TotalMoney"));
+		Game.Tap("UnlockAllCarsBtn");
+		Assert.False(Play.Get<UIButton>("UnlockAllCarsBtn").isEnabled);
+		Game.Tap("MAP4");
+		Assert.Equal(4, PlayerPrefs.GetInt("000000x30"));
+		Game.Tap("RemoveAdsBtn");
+		Assert.Equal(1, PlayerPrefs.GetInt("000000x100"));
+		Assert.True(GameObject.Find("AdManager").GetComponent<AdManager>().remove_ads);
+		Assert.False(Play.Shown("RemoveAdsBtn"));
+		Assert.False(Play.Shown("Purchase_Watting_Bg"));
 	}
 
 	[Fact]

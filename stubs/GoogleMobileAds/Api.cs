@@ -9,10 +9,9 @@ namespace GoogleMobileAds.Api {
 	public class AdSize {
 	}
 
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { }
 
 	public class AdFailedToLoadEventArgs : EventArgs {
-		public string Message;
 	}
 
 	public class CustomNativeEventArgs : EventArgs {

@@ -33,14 +33,11 @@ namespace UnityEngine {
 	}
 
 	public static class Handheld {
-		public static int vibrations;
-
 		public static void Vibrate() {
-			vibrations++;
 		}
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum SystemLanguage { English, Vietnamese }
 
@@ -215,11 +212,10 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 	}
 
-	public enum ForceMode { Force, Impulse }
+	public enum ForceMode { Impulse }
 
 	public class Rigidbody : Component {
 		public bool useGravity = true;
@@ -237,12 +233,10 @@ namespace UnityEngine {
 	}
 
 	public class Collision {
-		public readonly Collider collider;
 		public readonly GameObject gameObject;
 		public readonly ContactPoint[] contacts;
 
 		public Collision(Collider other, Vector3 point) {
-			collider = other;
 			Rigidbody body = other.attachedRigidbody;
 			gameObject = body != null ? body.gameObject : other.gameObject;
 			contacts = new[] { new ContactPoint { point = point } };

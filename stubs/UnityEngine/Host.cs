@@ -334,9 +334,8 @@ namespace UnityEngine {
 			Vector3[] hi = new Vector3[live.Count];
 			Transform[] roots = new Transform[live.Count];
 			for (int i = 0; i < live.Count; i++) {
-				Vector3 c = live[i].transform.position + live[i].center;
-				lo[i] = c - live[i].size / 2;
-				hi[i] = c + live[i].size / 2;
+				lo[i] = live[i].transform.position - live[i].size / 2;
+				hi[i] = live[i].transform.position + live[i].size / 2;
 				roots[i] = live[i].transform.root;
 			}
 			for (int i = 0; i < live.Count; i++) {
