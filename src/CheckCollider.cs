@@ -9,6 +9,7 @@ public class CheckCollider : MonoBehaviour {
     public bool isCollider;
     public GameObject colliderObject;
     public float colliderSpeed;
+    private int colliderCount;
     // Use this for initialization
     void Start () {		
 	}
@@ -18,15 +19,16 @@ public class CheckCollider : MonoBehaviour {
             colliderObject = collider.gameObject;
             // Stored at entry only. It follows 5 below the other car's speed at that moment.
             colliderSpeed = collider.GetComponent<CarEnemyControl> ().speed-5;
+            colliderCount++;
             isCollider = true;
         }
     }
 
     void OnTriggerExit(Collider collider) {
         if (collider.CompareTag ("Enemy")) {
-            // Clears the flag when any car leaves, even if another car is still inside the
-            // trigger.
-            isCollider = false;
+            // Clears the flag once the last car inside the trigger has left.
+            colliderCount--;
+            isCollider = colliderCount > 0;
         }
     }
 }

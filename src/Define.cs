@@ -50,7 +50,7 @@ public class Define
 	public const string		BILLING_BUY_500K 				=	"com.jalriro.trafficracingescape.buy500k";
 	public const string		BILLING_UNLOCK_ALL_CARS			=	"com.jalriro.trafficracingescape.unlockallcars";
 	
-	public const string 	MARKET_URL						=	"market://details?id=id=com.jalriro.trafficracingescape.v1";
+	public const string 	MARKET_URL						=	"market://details?id=com.jalriro.trafficracingescape.v1";
 	public const string 	MARKET_JALRIRO_URL				=	"https://play.google.com/store/apps/developer?id=Sample+Studio";
 	
 	public const string		NORMAL_MODE_LEADERBOARD					=	"YOUR_NORMAL_MODE_LEADERBOARD_ID";

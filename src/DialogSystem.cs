@@ -92,6 +92,7 @@ public class DialogSystem : MonoBehaviour {
 	private int bonusEscape;
 	private int selectMode = 1;
 	public int totalMoney;
+	private int disableCount;
 
 	private AdManager adManager; 
 
@@ -110,11 +111,12 @@ public class DialogSystem : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Stopping Unity coroutines does not stop the Timing coroutines started here; those can still
-	/// fire after the dialog is hidden.
+	/// Stopping Unity coroutines does not stop the Timing coroutines started here, so disableCount
+	/// tells the delayed shows started before the dialog was hidden to do nothing.
 	/// </summary>
 	void OnDisable() {
 		StopAllCoroutines ();
+		disableCount++;
 
 		// RESULT DIALOG ANIMATION RESET
 		scoreGroup.SetActive (false);
@@ -315,7 +317,11 @@ public class DialogSystem : MonoBehaviour {
 	/// the tween so the next showing starts from the beginning.
 	/// </summary>
 	IEnumerator<float> WaitToEnable (GameObject obj, float time) {
+		int count = disableCount;
 		yield return Timing.WaitForSeconds (time);
+		if (count != disableCount) {
+			yield break;
+		}
 		obj.SetActive(true);
 		obj.GetComponent<TweenScale> ().Play ();
 	}
@@ -325,7 +331,11 @@ public class DialogSystem : MonoBehaviour {
 	/// label has appeared.
 	/// </summary>
 	IEnumerator<float> WaitToResetMoney (float time) {
+		int count = disableCount;
 		yield return Timing.WaitForSeconds (time);
+		if (count != disableCount) {
+			yield break;
+		}
 		totalLb.transform.localScale = new Vector3 (.55f, .55f, .55f);
 		totalLb.text = totalMoney.ToString ();
 		totalLb.color = new Color(0.514f,1,0.184f);

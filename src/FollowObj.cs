@@ -8,8 +8,7 @@ public class FollowObj : MonoBehaviour {
 	[SerializeField] private bool rotFollow = true;
 
 	void Start () {
-		// With xFollow off the x offset is added every frame, so the object drifts sideways by
-		// offSet.x each LateUpdate.
+		// With xFollow off the x offset is added once here, and LateUpdate keeps that x.
 		if (xFollow) {
 			transform.position = new Vector3 (target.transform.position.x + offSet.x, transform.position.y, target.transform.position.z - offSet.y);
 		} else {
@@ -25,7 +24,7 @@ public class FollowObj : MonoBehaviour {
 		if (xFollow) {
 			transform.position = new Vector3 (target.transform.position.x + offSet.x, transform.position.y, target.transform.position.z - offSet.y);
 		} else {
-			transform.position = new Vector3 (transform.position.x + offSet.x, transform.position.y, target.transform.position.z - offSet.y);
+			transform.position = new Vector3 (transform.position.x, transform.position.y, target.transform.position.z - offSet.y);
 		}
 
 		if (rotFollow) {

@@ -314,11 +314,11 @@ public class GenCarEnemy : MonoBehaviour
             }
             else
             {
-                if (listCarInRoad[i].transform.position.z + 3f >= carEnemy.transform.position.z)
+                if (listCarInRoad[i] == carEnemy || listCarInRoad[i].transform.position.z + 3f < carEnemy.transform.position.z)
                 {
                     continue;
                 }
-                if (listCarInRoad[i].transform.position.z - 3f > carEnemy.transform.position.z)
+                if (listCarInRoad[i].transform.position.z - 3f <= carEnemy.transform.position.z)
                 {
                     return true;
                 }

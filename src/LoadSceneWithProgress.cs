@@ -151,6 +151,7 @@ public class LoadSceneWithProgress : MonoBehaviour {
             blackTex.SetPixel(0, 0, new Color(0, 0, 0, 1));
             blackTex.Apply();
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackTex);
+            Destroy(blackTex);
             GUI.depth = 0;
 
             if (isWidthScale)

@@ -114,6 +114,7 @@ public class SelectModeBtnManager : MonoBehaviour {
 			break;
 		case SelectModeBtn.CANCEL:
 			dialogVideo.SetActive(false);
+			soundManager.BGM.GetComponent<AudioSource>().Play();
 			break;
 		case SelectModeBtn.SHOW_VIDEO:
 			dialogVideo.SetActive(false);

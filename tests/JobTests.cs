@@ -103,8 +103,13 @@ public class JobTests {
 		Play.Car.hp = 100000;
 		Assert.Contains(Play.Traffic.listCarOutRoad, c => c.name == "CarEnemy1 Map1");
 		Assert.DoesNotContain(Play.Traffic.listCarOutRoad, c => c.name == "CarEnemy1");
-		Play.Drive(110f);
-		GameObject first = Play.Traffic.listCarInRoad[0];
+		// A car parked where the first wave comes: the new cars beside it are pushed ahead.
+		CarEnemyControl parked = Play.Spawn(-2.4f, 168f);
+		parked.isStop = true;
+		Play.Drive(100f);
+		Assert.True(Play.Traffic.listCarInRoad.Count > 1);
+		Assert.All(Play.Traffic.listCarInRoad.Skip(1), c => Assert.True(Mathf.Abs(c.transform.position.z - parked.transform.position.z) > 3f));
+		GameObject first = Play.Traffic.listCarInRoad[1];
 		float z = first.transform.position.z;
 		Assert.True(z > Play.Car.transform.position.z);
 		Game.Wait(0.5f);
@@ -296,6 +301,7 @@ public class JobTests {
 		Game.Wait(1f);
 		Assert.True(Play.Shown("ResultDialog"));
 		Assert.False(Play.Shown("HELP_ME"));
+		Assert.False(Play.Shown("RETRY"));
 	}
 
 	[Fact]
@@ -408,6 +414,13 @@ public class JobTests {
 		Assert.True(cone.GetComponent<Rigidbody>().useGravity);
 		Assert.Equal(10f, cone.GetComponent<Rigidbody>().impulse.z);
 		Assert.Equal(Play.Police.transform.position.z, GameObject.Find("PoliceLight").transform.position.z);
+		FollowObj light = GameObject.Find("PoliceLight").GetComponent<FollowObj>();
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+		typeof(FollowObj).GetField("xFollow", flags).SetValue(light, false);
+		typeof(FollowObj).GetField("offSet", flags).SetValue(light, new Vector2(1f, 0));
+		float x = light.transform.position.x;
+		Game.Wait(0.1f);
+		Assert.Equal(x, light.transform.position.x);
 		Assert.Equal(90f, GameObject.Find("Shadow").transform.rotation.eulerAngles.x, 1);
 		GameObject spark = (GameObject)Object.Instantiate(Play.Field<GameObject>(Play.Police, "sparkPrefab"), Vector3.zero, Quaternion.identity);
 		GameObject escaped = Play.Field<GameObject>(Play.Police, "escapedEffect");
