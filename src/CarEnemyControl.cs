@@ -31,7 +31,7 @@ public class CarEnemyControl : MonoBehaviour {
 
     [SerializeField] Material[] carObjectWheelMaterial;
     [SerializeField] GameObject carObjectWheel;
-    Material[] temMaterial;
+    Material[] tempMaterial;
 
     public bool isStop;
     public float speed = 15f;
@@ -63,9 +63,9 @@ public class CarEnemyControl : MonoBehaviour {
         playerControl = player.GetComponent<CarControl>();
         if (carObjectWheel != null)
         {
-            // Scratch array sized to the wheel renderer's material slots; ChangeToTrasparent and
+            // Scratch array sized to the wheel renderer's material slots; ChangeToTransparent and
             // ChangeToNormal fill every slot and assign it back in one go.
-            temMaterial = new Material[carObjectWheel.GetComponent<Renderer>().materials.Length];
+            tempMaterial = new Material[carObjectWheel.GetComponent<Renderer>().materials.Length];
         }
             
     }
@@ -237,23 +237,23 @@ public class CarEnemyControl : MonoBehaviour {
         // Moves the car to another layer while it fades, and only for that time; SetupCar sets
         // layer 13 back.
         gameObject.layer = 14;
-        ChangeToTrasparent ();
+        ChangeToTransparent ();
         yield return Timing.WaitForSeconds (0.5f);
         isStop = true;
     }
 
-    void ChangeToTrasparent() {
+    void ChangeToTransparent() {
         for (int i = 0; i < carObject.Length; i++) {
             carObject [i].GetComponent<Renderer> ().material = transparentMat;
         }
 
         if (carObjectWheel != null)
         {
-            for (int j = 0; j < temMaterial.Length; j++)
+            for (int j = 0; j < tempMaterial.Length; j++)
             {
-                temMaterial[j] = transparentMat;
+                tempMaterial[j] = transparentMat;
             }
-            carObjectWheel.GetComponent<Renderer>().materials = temMaterial;
+            carObjectWheel.GetComponent<Renderer>().materials = tempMaterial;
         }
         shadow.SetActive(false);
     }
@@ -266,13 +266,13 @@ public class CarEnemyControl : MonoBehaviour {
         }
 
         if (carObjectWheel != null){
-            for (int j = 0; j < temMaterial.Length; j++)
+            for (int j = 0; j < tempMaterial.Length; j++)
             {
                 // carObjectWheelMaterial needs at least as many entries as the wheel renderer has
                 // material slots.
-                temMaterial[j] = carObjectWheelMaterial[j];
+                tempMaterial[j] = carObjectWheelMaterial[j];
             }
-            carObjectWheel.GetComponent<Renderer>().materials = temMaterial;
+            carObjectWheel.GetComponent<Renderer>().materials = tempMaterial;
         }
         shadow.SetActive (true);
     }

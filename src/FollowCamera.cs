@@ -65,7 +65,7 @@ public class FollowCamera : MonoBehaviour {
 	}
 
 	private bool isBackToCurrent;
-	private float startSpeedUptime;
+	private float startSpeedUpTime;
 
 
 	void Update () {
@@ -125,8 +125,8 @@ public class FollowCamera : MonoBehaviour {
 			if (distance > currentDistance) {
 				// The camera eases back in by 0.01 every 0.03 seconds, so speed is tied to time
 				// and not to frame rate.
-				if (Time.time - startSpeedUptime >= 0.03f) {
-					startSpeedUptime = Time.time;
+				if (Time.time - startSpeedUpTime >= 0.03f) {
+					startSpeedUpTime = Time.time;
 					distance -= 0.01f;
 				} 
 			} else {
@@ -145,8 +145,8 @@ public class FollowCamera : MonoBehaviour {
 		if (!speedUpFlag)
 			return;
 
-		if (Time.time - startSpeedUptime >= 0.02f) {
-			startSpeedUptime = Time.time;
+		if (Time.time - startSpeedUpTime >= 0.02f) {
+			startSpeedUpTime = Time.time;
 			if (distance < currentDistance + 0.6f) {
 				if (!isBackToCurrent) {
 					distance += 0.015f;

@@ -12,7 +12,7 @@ public class GenDolar : MonoBehaviour
 
     public float spawnRate = 1.5f;
 
-    private float nextEnemyTime;
+    private float nextDolarTime;
 
     private GameObject[] dolarList;
 
@@ -35,7 +35,7 @@ public class GenDolar : MonoBehaviour
         if (gameManager.gameState == GameState.PLAY)
         {
             base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, target.transform.position.z + 60f);
-            if (nextEnemyTime < Time.time)
+            if (nextDolarTime < Time.time)
             {
                 if (Random.Range(0, 100) > 50)
                 {
@@ -45,7 +45,7 @@ public class GenDolar : MonoBehaviour
                         newDolar.transform.position = new Vector3(Random.Range(-3.3f, 3.3f), 0.5f, base.transform.position.z);
                     }
                 }
-                nextEnemyTime = Time.time + spawnRate;
+                nextDolarTime = Time.time + spawnRate;
             }
         }
     }

@@ -134,10 +134,10 @@ public class LoadSceneWithProgress : MonoBehaviour {
 
         // Set before the load starts so OnGUI draws the overlay straight away.
         isShowLoading = true;
-        StartCoroutine(StartASync(levelName));
+        StartCoroutine(StartAsync(levelName));
     }
     
-    IEnumerator StartASync(string levelName) 
+    IEnumerator StartAsync(string levelName) 
     {
         async = Application.LoadLevelAsync(levelName);
         yield return async;

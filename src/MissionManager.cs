@@ -72,12 +72,12 @@ public class MissionManager : MonoBehaviour {
 	}",false);
 		missionId = Random.Range(0, missionData.list.Count);
 		
-		string decriptionStart = missionData[missionId]["decription_start"].str;
-		string decriptionEnd = missionData[missionId]["decription_end"].str;
+		string descriptionStart = missionData[missionId]["decription_start"].str;
+		string descriptionEnd = missionData[missionId]["decription_end"].str;
 		int valueMin = (int)missionData[missionId]["value_min"].n;
 		int valueMax = (int)missionData[missionId]["value_max"].n;
 		value = Random.Range(valueMin, valueMax);
-		string missionDescription = decriptionStart + value.ToString() + decriptionEnd;
+		string missionDescription = descriptionStart + value.ToString() + descriptionEnd;
 		missionReward = (int)missionData[missionId]["reward"].n;
 		
 		dialogSystem.SetupMission(missionDescription, missionReward);

@@ -238,20 +238,20 @@ public class PoliceControl : MonoBehaviour {
 	void OnCollisionEnter(Collision other) {		
 			
 		if (other.transform.CompareTag("Enemy") || other.transform.CompareTag("Player")) {			
-			Vector3 carEnemyNewPosisionY		= Vector3.zero;
+			Vector3 carEnemyNewRotation		= Vector3.zero;
 			if (transform.position.x > other.transform.position.x) {
-				carEnemyNewPosisionY = new Vector3(0, -45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
+				carEnemyNewRotation = new Vector3(0, -45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
 				addForceCollision = 4f;
 			} else if (transform.position.x < other.transform.position.x) {
-				carEnemyNewPosisionY = new Vector3(0, 45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
+				carEnemyNewRotation = new Vector3(0, 45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
 				addForceCollision = -4f;
 			} else {
 				int random = Random.Range(0, 2);
 				if (random == 0) {
-					carEnemyNewPosisionY = new Vector3(0, -45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
+					carEnemyNewRotation = new Vector3(0, -45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
 					addForceCollision = 4f;
 				} else {
-					carEnemyNewPosisionY = new Vector3(0, 45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
+					carEnemyNewRotation = new Vector3(0, 45f * (speed - playerControl.minSpeed) / playerControl.maxSpeed, 0);
 					addForceCollision = -4f;
 				}
 			}
@@ -273,7 +273,7 @@ public class PoliceControl : MonoBehaviour {
 				other.gameObject.GetComponent<CarEnemyControl>().isStop = true;
 				Timing.RunCoroutine(other.gameObject.GetComponent<CarEnemyControl>().WaitToStop());
 				iTween.RotateTo(other.gameObject, 
-					new Hashtable() {{"rotation", carEnemyNewPosisionY}, {"easetype", iTween.EaseType.linear}, {"speed", speed * 150 * Time.deltaTime}});
+					new Hashtable() {{"rotation", carEnemyNewRotation}, {"easetype", iTween.EaseType.linear}, {"speed", speed * 150 * Time.deltaTime}});
 				
 				if (hp <= 0 && isRun) {
 					playerControl.score += 200;

@@ -173,105 +173,105 @@ public class SelectMapBtnManager : MonoBehaviour
 		switch(mapSelected)
 		{
 		case 1:
-			foreach(TweenRotation alpha in map1Rot)
+			foreach(TweenRotation rot in map1Rot)
 			{
-				alpha.enabled = true;
+				rot.enabled = true;
 			}
 			
-			foreach(TweenRotation alpha in map2Rot)
+			foreach(TweenRotation rot in map2Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map3Rot)
+			foreach(TweenRotation rot in map3Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map4Rot)
+			foreach(TweenRotation rot in map4Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
 			break;
 			
 		case 2:
-			foreach(TweenRotation alpha in map1Rot)
+			foreach(TweenRotation rot in map1Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map2Rot)
+			foreach(TweenRotation rot in map2Rot)
 			{
-				alpha.enabled = true;
+				rot.enabled = true;
 			}
 			
-			foreach(TweenRotation alpha in map3Rot)
+			foreach(TweenRotation rot in map3Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map4Rot)
+			foreach(TweenRotation rot in map4Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
 			break;
 			
 		case 3:
-			foreach(TweenRotation alpha in map1Rot)
+			foreach(TweenRotation rot in map1Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map2Rot)
+			foreach(TweenRotation rot in map2Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map3Rot)
+			foreach(TweenRotation rot in map3Rot)
 			{
-				alpha.enabled = true;
+				rot.enabled = true;
 			}
 			
-			foreach(TweenRotation alpha in map4Rot)
+			foreach(TweenRotation rot in map4Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
 			break;
 			
 		case 4:
-			foreach(TweenRotation alpha in map1Rot)
+			foreach(TweenRotation rot in map1Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map2Rot)
+			foreach(TweenRotation rot in map2Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map3Rot)
+			foreach(TweenRotation rot in map3Rot)
 			{
-				alpha.enabled = false;
-				iTween.RotateTo(alpha.gameObject,Vector3.zero,0.5f);
+				rot.enabled = false;
+				iTween.RotateTo(rot.gameObject,Vector3.zero,0.5f);
 			}
 			
-			foreach(TweenRotation alpha in map4Rot)
+			foreach(TweenRotation rot in map4Rot)
 			{
-				alpha.enabled = true;
+				rot.enabled = true;
 			}
 			
 			

@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class WheelRotation : MonoBehaviour {
 
-	private GameManager gameMamager;
+	private GameManager gameManager;
 	private	CarControl player;
 
 	void Awake () {
-		GameObject _gameMamager = GameObject.Find("GameManager");
+		GameObject _gameManager = GameObject.Find("GameManager");
 		GameObject _player = GameObject.Find("Player");
-		if (_gameMamager != null) {
-			gameMamager = _gameMamager.GetComponent<GameManager>();
+		if (_gameManager != null) {
+			gameManager = _gameManager.GetComponent<GameManager>();
 		} else {
-			gameMamager = null;
+			gameManager = null;
 		}
 		if (_player != null) {
 			player = _player.GetComponent<CarControl>();
@@ -22,7 +22,7 @@ public class WheelRotation : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (gameMamager != null && player != null && gameMamager.gameState == GameState.PLAY) {
+		if (gameManager != null && player != null && gameManager.gameState == GameState.PLAY) {
 			transform.Rotate(player.speed * 20 * Time.deltaTime, 0, 0, Space.Self);
 		}
 	}
