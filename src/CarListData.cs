@@ -145,8 +145,7 @@ public class CarListData{
             }
         }
 
-        CarData newCar;
-        newCar = new CarData();
+        CarData newCar = new CarData();
         newCar.id = 0;
         newCar.carName = "Car1";
         newCar.speed = 100;

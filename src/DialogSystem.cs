@@ -253,7 +253,6 @@ public class DialogSystem : MonoBehaviour {
 
 				Timing.RunCoroutine (WaitToEnable (xBonus.gameObject, 1.5f));
 				Timing.RunCoroutine (WaitToEnable (RetryBtn, 2.75f));
-				Timing.RunCoroutine (WaitToEnable (RetryBtn, 2.75f));
 				Timing.RunCoroutine (WaitToEnable (MenuBtn, 2.75f));
 
 				// Coins are saved at once, before any tween plays, so closing the dialog early

@@ -38,9 +38,8 @@ public class FollowCamera : MonoBehaviour {
 
 		// On screens taller than 2:3 the camera is pushed out in proportion; for example at ratio
 		// 16:9 (about 1.78) the scale is 1 + 1.11, so the distance roughly doubles.
-		if ((float)Screen.height / (float)Screen.width > 0.6666667f) {
-			float tilePosRate = (float)Screen.height / (float)Screen.width;
-			float posRate = tilePosRate - 0.6666667f;
+		if ((float)Screen.height / Screen.width > 0.6666667f) {
+			float posRate = (float)Screen.height / Screen.width - 0.6666667f;
 
 			transform.localPosition = new Vector3 (transform.localPosition.x * (1 + posRate), transform.localPosition.y * (1 + posRate), transform.localPosition.z * (1 + posRate));
 			distance = distance * (1 + posRate);

@@ -122,14 +122,13 @@ public class GenCarEnemy : MonoBehaviour
     /// </summary>
     private void PoolCar()
     {
-        GameObject[] carPrefabs = carEnemyPF;
-        for (int i = 0; i < carPrefabs.Length; i++)
+        for (int i = 0; i < carEnemyPF.Length; i++)
         {
-            GameObject prefab = carPrefabs[i];
+            GameObject prefab = carEnemyPF[i];
             for (int j = 0; j < 4; j++)
             {
                 idCar++;
-                GameObject car = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
+                GameObject car = Instantiate(prefab, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
                 // The clone name is set to the prefab name because the pool is searched by name;
                 // Unity would otherwise append "(Clone)".
                 car.name = prefab.name;
@@ -138,12 +137,12 @@ public class GenCarEnemy : MonoBehaviour
             }
         }
         idCar++;
-        GameObject heartCar = UnityEngine.Object.Instantiate(carEnemyMauPF, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
+        GameObject heartCar = Instantiate(carEnemyMauPF, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
         heartCar.name = carEnemyMauPF.name;
         heartCar.GetComponent<CarEnemyControl>().id = idCar;
         listCarOutRoad.Add(heartCar);
         idCar++;
-        GameObject moneyCar = UnityEngine.Object.Instantiate(carEnemyTienPF, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
+        GameObject moneyCar = Instantiate(carEnemyTienPF, new Vector3(0f, 0f, -300f), Quaternion.identity) as GameObject;
         moneyCar.name = carEnemyTienPF.name;
         moneyCar.GetComponent<CarEnemyControl>().id = idCar;
         listCarOutRoad.Add(moneyCar);
@@ -152,7 +151,7 @@ public class GenCarEnemy : MonoBehaviour
     private void Update()
     {
         // The spawner keeps 60 units ahead of the player, and patterns are placed at its position.
-        base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, player.transform.position.z + 60f);
+        transform.position = new Vector3(transform.position.x, transform.position.y, player.transform.position.z + 60f);
         // Spawns run by distance travelled, not time; normalTraffic then rerolls spawnDistance to
         // 70-79 and the next spawn counts.
         if (player.transform.position.z - currentSpawnCheckPoint >= spawnDistance)
@@ -186,13 +185,12 @@ public class GenCarEnemy : MonoBehaviour
         }
         // Pattern prefabs are moved to the spawner itself, and each child's world position becomes
         // a candidate slot.
-        List<GameObject> patterns = new List<GameObject>(spawnCarPatternPF);
-        int patternIndex = Random.Range(0, patterns.Count);
-        patterns[patternIndex].transform.position = base.transform.position;
+        int patternIndex = Random.Range(0, spawnCarPatternPF.Count);
+        spawnCarPatternPF[patternIndex].transform.position = transform.position;
         List<Vector3> spawnPoints = new List<Vector3>();
-        for (int i = 0; i < patterns[patternIndex].transform.childCount; i++)
+        for (int i = 0; i < spawnCarPatternPF[patternIndex].transform.childCount; i++)
         {
-            spawnPoints.Add(patterns[patternIndex].transform.GetChild(i).position);
+            spawnPoints.Add(spawnCarPatternPF[patternIndex].transform.GetChild(i).position);
         }
         int spawnCount = 0;
         int turnCount = 0;
@@ -248,7 +246,7 @@ public class GenCarEnemy : MonoBehaviour
             }
             if (!foundInPool)
             {
-                car = (UnityEngine.Object.Instantiate(prefab, spawnPoints[pointIndex], Quaternion.identity) as GameObject);
+                car = Instantiate(prefab, spawnPoints[pointIndex], Quaternion.identity) as GameObject;
                 car.name = prefab.name;
                 car.GetComponent<CarEnemyControl>().SetupCar(idCar, spawnPoints[pointIndex], this);
             }
@@ -308,7 +306,7 @@ public class GenCarEnemy : MonoBehaviour
     {
         for (int i = 0; i < listCarInRoad.Count; i++)
         {
-            if (!(listCarInRoad[i] != null))
+            if (listCarInRoad[i] == null)
             {
                 listCarInRoad.RemoveAt(i);
             }

@@ -26,7 +26,7 @@ public class GenDolar : MonoBehaviour
         {
             // Pooled pickups start at z -300, behind the player, so all of them can be reused at
             // once.
-            dolarList[i] = (UnityEngine.Object.Instantiate(dolar, new Vector3(Random.Range(-3.3f, 3.3f), 0.5f * (float)i, -300f), Quaternion.identity) as GameObject);
+            dolarList[i] = Instantiate(dolar, new Vector3(Random.Range(-3.3f, 3.3f), 0.5f * i, -300f), Quaternion.identity) as GameObject;
         }
     }
 
@@ -34,7 +34,7 @@ public class GenDolar : MonoBehaviour
     {
         if (gameManager.gameState == GameState.PLAY)
         {
-            base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, target.transform.position.z + 60f);
+            transform.position = new Vector3(transform.position.x, transform.position.y, target.transform.position.z + 60f);
             if (nextDolarTime < Time.time)
             {
                 if (Random.Range(0, 100) > 50)
@@ -42,7 +42,7 @@ public class GenDolar : MonoBehaviour
                     GameObject newDolar = GetNewDolar();
                     if (newDolar != null)
                     {
-                        newDolar.transform.position = new Vector3(Random.Range(-3.3f, 3.3f), 0.5f, base.transform.position.z);
+                        newDolar.transform.position = new Vector3(Random.Range(-3.3f, 3.3f), 0.5f, transform.position.z);
                     }
                 }
                 nextDolarTime = Time.time + spawnRate;
@@ -56,8 +56,7 @@ public class GenDolar : MonoBehaviour
     /// </summary>
     private GameObject GetNewDolar()
     {
-        GameObject[] pool = dolarList;
-        foreach (GameObject dolarObj in pool)
+        foreach (GameObject dolarObj in dolarList)
         {
             if (dolarObj.transform.position.z < target.transform.position.z - 10f)
             {

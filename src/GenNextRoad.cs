@@ -70,11 +70,11 @@ public class GenNextRoad : MonoBehaviour
 			road2 = map4_listRoadPF[1];
 			road3 = map4_listRoadPF[2];
 		}		
-		map_listRoadPF[0] = (Instantiate(road1, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject);
+		map_listRoadPF[0] = Instantiate(road1, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
 		// The copies start 9000 apart, so only the segment Init places is near the player at
 		// start.
-		map_listRoadPF[1] = (Instantiate(road2, new Vector3(0f, 0f, 9000f), Quaternion.identity) as GameObject);
-		map_listRoadPF[2] = (Instantiate(road3, new Vector3(0f, 0f, 18000f), Quaternion.identity) as GameObject);
+		map_listRoadPF[1] = Instantiate(road2, new Vector3(0f, 0f, 9000f), Quaternion.identity) as GameObject;
+		map_listRoadPF[2] = Instantiate(road3, new Vector3(0f, 0f, 18000f), Quaternion.identity) as GameObject;
         listRoadPF = map_listRoadPF;
         listRoadSize[0] = map_listRoadPF[0].GetComponent<RoadBase>().size;
         listRoadSize[1] = map_listRoadPF[1].GetComponent<RoadBase>().size;

@@ -44,7 +44,7 @@ public class LoadSceneWithProgress : MonoBehaviour {
 	void Start () {
         // 0.666666678 is 2/3, the 320:480 layout. Taller screens get bars. For example, at
         // 1024x768 and a scale of 2, blackHeight = (768 - 640) / 2 = 64.
-        if ((float)Screen.height / (float)Screen.width > 0.666666678f)
+        if ((float)Screen.height / Screen.width > 0.666666678f)
         {
             isWidthScale = true;
             blackHeight = (Screen.height - 320f * Scale.GetScaleA()) / 2f;
@@ -156,7 +156,7 @@ public class LoadSceneWithProgress : MonoBehaviour {
 
             if (isWidthScale)
             {
-                GUI.DrawTexture(new Rect(0, blackHeight, bg.width * 0.7f* 480f / (float)bg.height  * Scale.GetScaleA(),
+                GUI.DrawTexture(new Rect(0, blackHeight, bg.width * 0.7f* 480f / bg.height  * Scale.GetScaleA(),
                 320f  * Scale.GetScaleA()), bg);
                 GUI.DrawTexture(new Rect(Screen.width - loadingTexture.width / 1.325f * Scale.GetScaleA(), Screen.height - blackHeight - loadingTexture.height / 2 * Scale.GetScaleA() - 35f * Scale.GetScaleA(),
             loadingTexture.width / 2 * Scale.GetScaleA(), loadingTexture.height / 2 * Scale.GetScaleA()), loadingTexture);

@@ -399,7 +399,7 @@ public class PoliceControl : MonoBehaviour {
 	}
 	
 	void ShowUI () {
-		hpSlider.value = Mathf.Lerp(hpSlider.value, (float)hp/(float)maxHp, 5 * Time.deltaTime);
+		hpSlider.value = Mathf.Lerp(hpSlider.value, (float)hp/maxHp, 5 * Time.deltaTime);
 	}
 	
 	IEnumerator<float> WaitWhenCollision () {
@@ -409,7 +409,7 @@ public class PoliceControl : MonoBehaviour {
 	
 	IEnumerator<float> WaitToReturn () {
 		yield return Timing.WaitForSeconds(30f);
-		if (gameMode == 4 && lv < 5 && gameMode == 4) {
+		if (gameMode == 4 && lv < 5) {
 			lv++;
 			Timing.RunCoroutine(ShowLevelTitle(.5f, lv));
 		}

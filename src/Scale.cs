@@ -7,7 +7,7 @@ using UnityEngine;
 public class Scale {
 
 	public static float GetScaleA () {
-		if ((float)Screen.height / (float)Screen.width > 0.666666678f) {
+		if ((float)Screen.height / Screen.width > 0.666666678f) {
 			return Screen.width / 480f;
 		}
 		return Screen.height / 320f;
