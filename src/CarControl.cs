@@ -63,7 +63,7 @@ public class CarControl : MonoBehaviour {
 		gameMode = PlayerPrefsEncryption.GetInt("000000x50", 1);
 
 		// "Car3" is id 2 in CarListData.
-		string carName = PlayerPrefsEncryption.GetString("000000x40", "Car1");
+		string carName = PlayerPrefsEncryption.GetString("000000x40", Define.DEFAULT_CAR_SELECTED);
 		CarListData.CarData car = new CarListData().GetCarData(int.Parse(carName.Substring(3)) - 1);
 		maxSpeed = car.speed;
 		maxHp = car.hp;

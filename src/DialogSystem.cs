@@ -99,13 +99,13 @@ public class DialogSystem : MonoBehaviour {
 	void Start () {
 		adManager = GameObject.Find("AdManager").GetComponent<AdManager>();
 
-		if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 1) {
+		if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 1) {
 			bonusEscape = 0;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 2) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 2) {
 			bonusEscape = 100;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 3) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 3) {
 			bonusEscape = 200;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 4) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 4) {
 			bonusEscape = 300;
 		}
 	}
@@ -175,13 +175,13 @@ public class DialogSystem : MonoBehaviour {
 
 		// The escape bonus is read again on every result so a change made since Start shows up
 		// here; a stored value outside 1 to 4 keeps whatever bonusEscape held before.
-		if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 1) {
+		if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 1) {
 			bonusEscape = 0;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 2) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 2) {
 			bonusEscape = 100;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 3) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 3) {
 			bonusEscape = 200;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 4) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 4) {
 			bonusEscape = 300;
 		}
 
@@ -257,13 +257,13 @@ public class DialogSystem : MonoBehaviour {
 
 				// Coins are saved at once, before any tween plays, so closing the dialog early
 				// still keeps the reward.
-				PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", 0) + totalMoney);
+				PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", Define.DEFAULT_MONEY) + totalMoney);
 			} else {
 				NextBtn.SetActive (false);
 				Timing.RunCoroutine (WaitToEnable (RetryBtn, 1.25f));
 				Timing.RunCoroutine (WaitToEnable (MenuBtn, 1.25f));
 
-				PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", 0) + totalMoney);
+				PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", Define.DEFAULT_MONEY) + totalMoney);
 			}
 		} else {
 			// True for Bonus
@@ -349,13 +349,13 @@ public class DialogSystem : MonoBehaviour {
 	/// missions left when completed.
 	/// </summary>
 	public void SetupMissionResult(int score, int maxSpeed, int bonus, int escapeNum, int reward, bool missionComplete) {
-		if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 1) {
+		if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 1) {
 			bonusEscape = 0;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 2) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 2) {
 			bonusEscape = 100;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 3) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 3) {
 			bonusEscape = 200;
-		} else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 4) {
+		} else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 4) {
 			bonusEscape = 300;
 		}
 		helpMeBtn.SetActive (false);
@@ -464,7 +464,7 @@ public class DialogSystem : MonoBehaviour {
 
 		// Coins are saved once after both branches, so completed and failed missions both pay out
 		// the (possibly multiplied) total.
-		PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", 0) + totalMoney);
+		PlayerPrefsEncryption.SetInt ("000000x20", PlayerPrefsEncryption.GetInt ("000000x20", Define.DEFAULT_MONEY) + totalMoney);
 
 		if (UnityEngine.Random.Range (0, 100) <= 70) {
 			Debug.LogError ("Vao day coi nào");

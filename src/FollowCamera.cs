@@ -26,7 +26,7 @@ public class FollowCamera : MonoBehaviour {
 
 	void Start () {
 		xFollow = true;
-		camIndex = PlayerPrefsEncryption.GetInt ("000000x110", 2);
+		camIndex = PlayerPrefsEncryption.GetInt ("000000x110", Define.DEFAULT_CAMERA_TYPE);
 		if (camIndex == 1) {
 			xFollow = false;
 			transform.position = new Vector3 (0, posY1, target.transform.position.z - distance);

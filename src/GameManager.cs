@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour {
 			gameState = GameState.WAITING;
 			countDownTime = Time.time;
 
-			if (PlayerPrefsEncryption.GetInt ("000000x11", 1) == 0) {
+			if (PlayerPrefsEncryption.GetInt ("000000x11", Define.DEFAULT_SE) == 0) {
 				player.gameObject.GetComponent<AudioSource> ().volume = 0;
 				player.gameObject.GetComponent<AudioSource> ().enabled = false;
 				police.gameObject.GetComponent<AudioSource> ().volume = 0;

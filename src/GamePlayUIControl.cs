@@ -116,7 +116,7 @@ public class GamePlayUIControl : MonoBehaviour
 			soundManager.ButtonSoundPlay();
 			Time.timeScale = 1;
 			// When the stored setting is 0, engine and siren audio are muted as well as disabled.
-			if(PlayerPrefsEncryption.GetInt("000000x11", 1) == 0){
+			if(PlayerPrefsEncryption.GetInt("000000x11", Define.DEFAULT_SE) == 0){
 				carControl.		gameObject.GetComponent<AudioSource>().volume = 0;				
 				carControl.		gameObject.GetComponent<AudioSource>().enabled = false;
 				policeControl.	gameObject.GetComponent<AudioSource>().volume = 0;
@@ -155,7 +155,7 @@ public class GamePlayUIControl : MonoBehaviour
 				if(carControl.hp > 0){
 					if(!carControl.isCatched){
 						if(gameManager.gameState == GameState.GAMEOVER){
-							PlayerPrefsEncryption.SetInt("000000x20", PlayerPrefsEncryption.GetInt("000000x20", 0) + dialogSystem.totalMoney);
+							PlayerPrefsEncryption.SetInt("000000x20", PlayerPrefsEncryption.GetInt("000000x20", Define.DEFAULT_MONEY) + dialogSystem.totalMoney);
 						}
 					}
 				}
@@ -169,7 +169,7 @@ public class GamePlayUIControl : MonoBehaviour
 			Destroy(soundManagerObj);
 			adManager.HideBanner();
 			PlayerPrefsEncryption.SetInt("000000x110", mainCam.camIndex);
-			loading.LoadScene("MainMenu");
+			loading.LoadScene(Define.MAINMENU);
 			break;		
 		case GamePlayBtn.NITRO:						
 			soundManager.NitroSoundPlay();

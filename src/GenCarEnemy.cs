@@ -90,7 +90,7 @@ public class GenCarEnemy : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        selectMap = PlayerPrefsEncryption.GetInt("000000x30", 1);
+        selectMap = PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED);
         if (selectMap == 1)
         {
             carEnemyPF[0] = car1PF[0];

@@ -51,20 +51,20 @@ public class GenNextRoad : MonoBehaviour
 		GameObject road3 = null;
 
 		// Map values other than 1-4 leave the prefabs null and Instantiate fails.
-		if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 1){
+		if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 1){
 			road1 = map1_listRoadPF[0];
 			road2 = map1_listRoadPF[1];
 			road3 = map1_listRoadPF[2];
-		}else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 2){
+		}else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 2){
 			road1 = map2_listRoadPF[0];
 			road2 = map2_listRoadPF[1];
 			road3 = map2_listRoadPF[2];
-		}else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 3){
+		}else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 3){
 			startZ = 80;
 			road1 = map3_listRoadPF[0];
 			road2 = map3_listRoadPF[1];
 			road3 = map3_listRoadPF[2];
-		}else if(PlayerPrefsEncryption.GetInt("000000x30", 1) == 4){
+		}else if(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED) == 4){
 			startZ = 10;
 			road1 = map4_listRoadPF[0];
 			road2 = map4_listRoadPF[1];

@@ -20,56 +20,7 @@ public class MissionManager : MonoBehaviour {
 	void Start () {
 		missionComplete = false;	
 		missionValue.gameObject.SetActive(true);
-		missionData = new JSONObject (@"{
-		""1"":{
-			""name"":""Smooth Speed"",			
-			""decription_start"":""Drive in "",
-            ""decription_end"":"" seconds"",
-			""value_min"":60,
-            ""value_max"":90,
-			""reward"":800,
-		},
-        ""2"":{
-			""name"":""King of Speed"",			
-			""decription_start"":""Drive with the maximum speed in "",
-            ""decription_end"":"" seconds"",
-			""value_min"":30,
-            ""value_max"":45,
-			""reward"":1000,
-		},
-		""3"":{
-			""name"":""I'm The Fastest"",			
-			""decription_start"":""Cross "",
-            ""decription_end"":"" cars running on the road"",
-			""value_min"":20,
-            ""value_max"":40,
-			""reward"":1200,
-		},
-        ""4"":{
-			""name"":""The escape"",			
-			""decription_start"":""Escape successfully from the police "",
-            ""decription_end"":"" times"",
-			""value_min"":2,
-            ""value_max"":4,
-			""reward"":2000,
-		},
-        ""5"":{
-			""name"":""Long Journey"",
-			""decription_start"":""Complete "",
-            ""decription_end"":"" km"",
-            ""value_min"":4,
-			""value_max"":10,
-			""reward"":1000,
-		},
-        ""6"":{
-			""name"":""Smooth Speed"",			
-			""decription_start"":""Drive without collision in "",
-            ""decription_end"":"" seconds"",
-			""value_min"":30,
-            ""value_max"":40,
-			""reward"":1500,
-		},
-	}",false);
+		missionData = new JSONObject (Define.MISSION_DATA, false);
 		missionId = Random.Range(0, missionData.list.Count);
 		
 		string descriptionStart = missionData[missionId]["decription_start"].str;

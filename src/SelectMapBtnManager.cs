@@ -42,7 +42,7 @@ public class SelectMapBtnManager : MonoBehaviour
 	{
 		// Restores the highlight for the saved map, defaulting to map 1 when nothing has been
 		// saved yet.
-		CheckMapSelected(PlayerPrefsEncryption.GetInt("000000x30", 1));
+		CheckMapSelected(PlayerPrefsEncryption.GetInt("000000x30", Define.DEFAULT_MAP_SELECTED));
 		// Looked up by name at start, so a scene object called "SoundManager" must exist or
 		// OnClick throws.
 		soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
@@ -134,7 +134,7 @@ public class SelectMapBtnManager : MonoBehaviour
 			selectRoadAlpha.Play();
 			// The sprite name is built from the saved map number, for example map 3 gives
 			// "picture_road_3", so the atlas needs one sprite per map.
-			roadPicture.spriteName = "picture_road_" + PlayerPrefsEncryption.GetInt("000000x30",1);
+			roadPicture.spriteName = "picture_road_" + PlayerPrefsEncryption.GetInt("000000x30",Define.DEFAULT_MAP_SELECTED);
 			selectMap.SetActive(false);
 			break;
 		}

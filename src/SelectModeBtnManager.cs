@@ -68,26 +68,26 @@ public class SelectModeBtnManager : MonoBehaviour {
 			PlayerPrefsEncryption.SetInt("000000x50", 1);
 			soundManager.BGM.GetComponent<AudioSource>().Stop();
 			adManager.HideStickeez();
-			loading.LoadScene("Road");
+			loading.LoadScene(Define.ROAD);
 			break;
 		case SelectModeBtn.MODE2:
 			PlayerPrefsEncryption.SetInt("000000x50", 2);
 			soundManager.BGM.GetComponent<AudioSource>().Stop();
 			adManager.HideStickeez();
-			loading.LoadScene("Road");
+			loading.LoadScene(Define.ROAD);
 			break;
 		case SelectModeBtn.MODE3:
 			PlayerPrefsEncryption.SetInt("000000x50", 3);
 			PlayerPrefsEncryption.SetInt("000000x80", -1); // set start mission
 			soundManager.BGM.GetComponent<AudioSource>().Stop();
 			adManager.HideStickeez();
-			loading.LoadScene("Road");
+			loading.LoadScene(Define.ROAD);
 			break;
 		case SelectModeBtn.MODE4:
 			PlayerPrefsEncryption.SetInt("000000x50", 4);
 			soundManager.BGM.GetComponent<AudioSource>().Stop();
 			adManager.HideStickeez();
-			loading.LoadScene("Road");
+			loading.LoadScene(Define.ROAD);
 			break;
 		case SelectModeBtn.MODE5:
 			PlayerPrefsEncryption.SetInt("000000x50", 5);
@@ -100,14 +100,14 @@ public class SelectModeBtnManager : MonoBehaviour {
 			}else
 			{
 				adManager.HideStickeez();
-				loading.LoadScene("Road");
+				loading.LoadScene(Define.ROAD);
 			}
 			break;
 		case SelectModeBtn.MODE6:
 			PlayerPrefsEncryption.SetInt("000000x50", 6);
 			soundManager.BGM.GetComponent<AudioSource>().Stop();
 			adManager.HideStickeez();
-			loading.LoadScene("Road");
+			loading.LoadScene(Define.ROAD);
 			break;
 		case SelectModeBtn.BACK:
 			DoBack();

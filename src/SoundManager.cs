@@ -30,7 +30,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	void PlaySound (AudioSource sound) {
-		if (PlayerPrefsEncryption.GetInt("000000x11", 1) != 0) {
+		if (PlayerPrefsEncryption.GetInt("000000x11", Define.DEFAULT_SE) != 0) {
 			sound.Play();
 		}
 	}
