@@ -65,7 +65,7 @@ public class LoadSceneWithProgress : MonoBehaviour {
         tips[2] = "Tip: Complete the fifth mission to get more money.";
 
         // The integer Range excludes its upper bound, so this picks index 0, 1 or 2.
-        tip = tips[UnityEngine.Random.Range(0, 3)];
+        tip = tips[Random.Range(0, 3)];
 
         int fontSize = (int)(13 * Scale.GetScaleA());
         style.font = loadingFont;
